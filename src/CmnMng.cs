@@ -247,7 +247,7 @@ public class CmnMng : MonoBehaviour ,VAMPUnitySDK.IVAMPListener, VAMPUnitySDK.IV
         {
             ADGUnitySDK_BN.loadADG();
         }
-        else if (msg.IndexOf(ADGUnitySDK_RC.AndroidInterLocationID) != -1 || msg.IndexOf(ADGUnitySDK_RC.IOSInterLocationID) != -1)
+        else if (msg.IndexOf(ADGUnitySDK_RC.AndroidLocationID) != -1 || msg.IndexOf(ADGUnitySDK_RC.IOSLocationID) != -1)
         {
             ADGUnitySDK_RC.loadADG();
         }
@@ -273,7 +273,7 @@ public class CmnMng : MonoBehaviour ,VAMPUnitySDK.IVAMPListener, VAMPUnitySDK.IV
         {
             ADGUnitySDK_BN.loadADG();
         }
-        else if (msg.IndexOf(ADGUnitySDK_RC.AndroidInterLocationID) != -1 || msg.IndexOf(ADGUnitySDK_RC.IOSInterLocationID) != -1)
+        else if (msg.IndexOf(ADGUnitySDK_RC.AndroidLocationID) != -1 || msg.IndexOf(ADGUnitySDK_RC.IOSLocationID) != -1)
         {
             ADGUnitySDK_RC.loadADG();
         }

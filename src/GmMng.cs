@@ -276,6 +276,10 @@ public class GmMng : MonoBehaviour
             DataMng.normalScore.Sort((a, b) => b - a);
             DataMng.normalScore.RemoveAt(10);
         }
+        if (LeaderboardMng.connect)
+        {
+            LeaderboardMng.ReportScore(score, HardMode ? "YOUR_LEADERBOARD_HARD_ID" : "YOUR_LEADERBOARD_NORMAL_ID");
+        }
         if (presentFlag)
         {
             if (DataMng.userData["RoomCnt"] < DataMng.mng.RoomListItems.Length || DataMng.userData["AlbumCnt"] < DataMng.mng.AlbumPhotos.Length)

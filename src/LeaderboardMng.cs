@@ -11,6 +11,7 @@ public class LeaderboardMng : MonoBehaviour
         connect = false;
          
         Debug.Log("Start GameCenter Auth");
+        Social.localUser.Authenticate(ProcessAuthentication);
     }
 
     static void ProcessAuthentication(bool success) {
@@ -25,9 +26,11 @@ public class LeaderboardMng : MonoBehaviour
 
     // ランキング画面を呼ぶ
     public static void ShowLeaderboardUI() {
+        Social.ShowLeaderboardUI();
     }
 
     // スコア報告
     public static void ReportScore(long score, string level) {
+        Social.ReportScore(score, level, success => Debug.Log("ReportScore: " + success));
     }
 }

@@ -89,6 +89,7 @@ public class UiMng : MonoBehaviour
             GmStateObj.anchoredPosition = new Vector2(0, scrnHeight * 100);
         }
 
+        LeaderboardMng.Auth();
         gameObject.GetComponent<DataMng>().Init();
     }
 }
