@@ -16,6 +16,13 @@ static class ADGMessage
         GameObject target = GameObject.Find(objName);
         if (target != null) target.transform.SendMessage(method, id);
     }
+
+    // A load: the unit's ad arrives at once.
+    public static void Load(string unit, string id, string objName)
+    {
+        Console.WriteLine("ADG " + unit + " " + id + ": loaded");
+        Send(objName, "ADGReceiveAd", id);
+    }
 }
 
 public static class ADGUnitySDK_BN
@@ -41,8 +48,7 @@ public static class ADGUnitySDK_BN
 
     public static void loadADG()
     {
-        Console.WriteLine("ADG banner " + Id + ": loaded");
-        ADGMessage.Send(MessageObjName, "ADGReceiveAd", Id);
+        ADGMessage.Load("banner", Id, MessageObjName);
     }
 
     public static void showADG()
@@ -84,8 +90,7 @@ public static class ADGUnitySDK_RC
 
     public static void loadADG()
     {
-        Console.WriteLine("ADG rectangle " + Id + ": loaded");
-        ADGMessage.Send(MessageObjName, "ADGReceiveAd", Id);
+        ADGMessage.Load("rectangle", Id, MessageObjName);
     }
 
     public static void showADG()
@@ -127,8 +132,7 @@ public static class ADGUnitySDK_IS
     public static void loadInterADG()
     {
         loaded = true;
-        Console.WriteLine("ADG interstitial " + Id + ": loaded");
-        ADGMessage.Send(MessageObjName, "ADGReceiveAd", Id);
+        ADGMessage.Load("interstitial", Id, MessageObjName);
     }
 
     // The user closes a shown interstitial at once.

@@ -269,7 +269,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
@@ -300,7 +300,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -427,6 +426,8 @@ namespace UnityEngine
         static void TriggerPass()
         {
             Collider2D[] colliders = Physics2D.Active().ToArray();
+            bool[] moving = colliders.Select(c => c.GetComponent<Rigidbody2D>() != null).ToArray();
+            bool[] listening = colliders.Select(c => HasMethod(c.gameObject, "OnTriggerEnter2D")).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
@@ -434,9 +435,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) continue;
-                    if (!HasMethod(a.gameObject, "OnTriggerEnter2D") && !HasMethod(b.gameObject, "OnTriggerEnter2D")) continue;
-                    if (!a.Overlaps(b)) continue;
+                    if (!(moving[i] || moving[j]) || !(listening[i] || listening[j]) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (!contacts.Contains((a, b))) entered.Add((a, b));
                 }

@@ -302,9 +302,8 @@ public class JobTests
     {
         Play.Launch();
         Play.Do("wait 0.5");
-        int mark = Play.Output.Length;
-        Play.Get<CmnMng>("CmnMng").SendMessage("ADGFailedToReceiveAd", "failed: YOUR_ADG_RECT_ANDROID_LOCATION_ID");
-        string reloaded = Play.Output.Substring(mark);
+        string reloaded = Play.Since(() =>
+            Play.Get<CmnMng>("CmnMng").SendMessage("ADGFailedToReceiveAd", "failed: YOUR_ADG_RECT_ANDROID_LOCATION_ID"));
         Assert.Contains(Rectangle + "loaded", reloaded);
         Assert.DoesNotContain(Banner + "loaded", reloaded);
         Assert.DoesNotContain(Interstitial + "loaded", reloaded);
@@ -341,9 +340,7 @@ public class JobTests
         Texture2D texture = Functions.ReadTexture(file, 64, 32);
         Assert.Equal(FilterMode.Bilinear, texture.filterMode);
 
-        int mark = Play.Output.Length;
-        CustomTabs.LaunchURL("https://example.com/page");
         Assert.Contains("launchUrl(com.unity3d.player.UnityPlayer.currentActivity, android.net.Uri.parse(https://example.com/page))",
-            Play.Output.Substring(mark));
+            Play.Since(() => CustomTabs.LaunchURL("https://example.com/page")));
     }
 }

@@ -52,6 +52,14 @@ public static class Play
 
     public static string Output { get { return output.ToString(); } }
 
+    /// <summary>What the action printed.</summary>
+    public static string Since(Action action)
+    {
+        int mark = Output.Length;
+        action();
+        return Output.Substring(mark);
+    }
+
     public static GameObject Find(string name) { return GameObject.Find(name); }
 
     public static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }

@@ -15,13 +15,6 @@ public class RuleTests
 
     static void Frame() { Play.Do("wait 0.02"); }
 
-    static string Since(Action action)
-    {
-        int mark = Play.Output.Length;
-        action();
-        return Play.Output.Substring(mark);
-    }
-
     static void StartGame()
     {
         Play.ToStartMenu();
@@ -42,7 +35,7 @@ public class RuleTests
     static string GameOver(int seed = 0)
     {
         GmMng.life = 1;
-        return Since(() =>
+        return Play.Since(() =>
         {
             Catch(9);
             if (seed > 0) UnityEngine.Random.InitState(seed);
@@ -329,7 +322,7 @@ public class RuleTests
             (() => { reply["Action"] = "2"; sdk.postActionData(m[0], 1); }, "False/2 True/3 False/3 0"),
             (() => { reply["Action"] = "complete"; reply["Yet"] = "9"; sdk.postActionData(m[2], 1); }, "False/2 True/3 True/3 9") })
         {
-            Assert.DoesNotContain("Exception", Since(() => { c.Item1(); Play.Do("wait 0.05"); }));
+            Assert.DoesNotContain("Exception", Play.Since(() => { c.Item1(); Play.Do("wait 0.05"); }));
             Assert.Equal(c.Item2, state());
         }
         int before = posts;
@@ -382,7 +375,7 @@ public class RuleTests
         Play.Do("wait 0.5");
         CmnMng cmn = Play.Get<CmnMng>("CmnMng");
         Func<Action, string> reloaded = action => string.Join(",",
-            Regex.Matches(Since(action), @"ADG (\w+) \S+: loaded").Select(x => x.Groups[1].Value));
+            Regex.Matches(Play.Since(action), @"ADG (\w+) \S+: loaded").Select(x => x.Groups[1].Value));
         var ids = new[] { ("BANNER_ANDROID", "banner"), ("BANNER_IOS", "banner"), ("RECT_ANDROID", "rectangle"), ("RECT_IOS", "rectangle"),
             ("INTERSTITIAL_ANDROID", "interstitial"), ("INTERSTITIAL_IOS", "interstitial"), ("OTHER", "") };
         foreach (string method in new[] { "ADGFailedToReceiveAd", "ADGReceiveFiller", "ADGInterstitialClose" })
@@ -395,12 +388,12 @@ public class RuleTests
         }
 
         const string load = "VAMP load YOUR_VAMP_PLACEMENT_ID: video ready";
-        Assert.Contains(load, Since(() => cmn.VAMPDidFailToLoad(VAMPUnitySDK.VAMPError.NO_ADSTOCK, "p")));
-        Assert.Contains(load, Since(() => cmn.VAMPDidFailToShow(VAMPUnitySDK.VAMPError.NOT_LOADEDAD, "p")));
-        Assert.Contains(load, Since(() => cmn.VAMPDidExpired("p")));
-        Assert.DoesNotContain(load, Since(() => cmn.VAMPDidClose("p", "n")));   // one is ready
+        Assert.Contains(load, Play.Since(() => cmn.VAMPDidFailToLoad(VAMPUnitySDK.VAMPError.NO_ADSTOCK, "p")));
+        Assert.Contains(load, Play.Since(() => cmn.VAMPDidFailToShow(VAMPUnitySDK.VAMPError.NOT_LOADEDAD, "p")));
+        Assert.Contains(load, Play.Since(() => cmn.VAMPDidExpired("p")));
+        Assert.DoesNotContain(load, Play.Since(() => cmn.VAMPDidClose("p", "n")));   // one is ready
         VAMPUnitySDK.initialize("YOUR_VAMP_PLACEMENT_ID");   // none ready
-        Assert.Contains(load, Since(() => cmn.VAMPDidClose("p", "n")));
+        Assert.Contains(load, Play.Since(() => cmn.VAMPDidClose("p", "n")));
     }
 
     [Fact]
