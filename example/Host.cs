@@ -1,6 +1,7 @@
 // The host's part of the engine: sets up the phone, registers the web services, builds the scene,
 // then turns typed commands into touches, key presses and frames.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -67,7 +68,10 @@ public static class Host
         }
         else if (command == "click")
         {
-            GameObject go = Find(arg);
+            int space = arg.LastIndexOf(' ');
+            int n;
+            GameObject go = space > 0 && int.TryParse(arg.Substring(space + 1), out n)
+                ? Find(arg.Substring(0, space), n) : Find(arg);
             if (go == null) return;
             Button button = go.GetComponent<Button>();
             if (button == null || !button.interactable)
@@ -134,6 +138,23 @@ public static class Host
         GameObject go = GameObject.Find(name);
         if (go == null) Console.WriteLine("no active object: " + name);
         return go;
+    }
+
+    // The Nth active object of that name, in the order that show prints the screen.
+    static GameObject Find(string name, int n)
+    {
+        var found = new List<GameObject>();
+        Collect(Scene.Root.transform, name, found);
+        if (n >= 1 && n <= found.Count) return found[n - 1];
+        Console.WriteLine("no active object: " + name + " " + n + " (" + found.Count + " found)");
+        return null;
+    }
+
+    static void Collect(Transform t, string name, List<GameObject> found)
+    {
+        if (!t.gameObject.activeSelf) return;
+        if (t.gameObject.name == name) found.Add(t.gameObject);
+        for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), name, found);
     }
 
     // The finger at a world position, pressed or lifted, for one frame.

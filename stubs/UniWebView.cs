@@ -20,7 +20,8 @@ public class UniWebView : MonoBehaviour
     List<string> schemes = new List<string> { "uniwebview" };
     List<string> history = new List<string>();
     int current = -1;
-    int navigation;
+    bool raising;
+    string pending;
 
     public void SetUserAgent(string agent) { userAgent = agent; }
     public string GetUserAgent() { return userAgent; }
@@ -60,13 +61,19 @@ public class UniWebView : MonoBehaviour
         Open(history[current]);
     }
 
-    // A navigation started from an OnPageStarted handler (such as GoBack) replaces this one,
-    // which then does not finish.
+    // A navigation asked for during a page event starts once the event's handlers have returned;
+    // the page it replaces does not finish.
     void Open(string url)
     {
-        int mine = ++navigation;
+        if (raising) { pending = url; return; }
+        raising = true;
         if (OnPageStarted != null) OnPageStarted(this, url);
-        if (mine == navigation && OnPageFinished != null) OnPageFinished(this, 200, url);
+        if (pending == null && OnPageFinished != null) OnPageFinished(this, 200, url);
+        raising = false;
+        if (pending == null) return;
+        string next = pending;
+        pending = null;
+        Open(next);
     }
 }
 

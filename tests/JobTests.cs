@@ -235,7 +235,7 @@ public class JobTests
         Assert.True(second.Photo.enabled && second.New.enabled);
         Assert.True(content.GetChild(2).GetComponent<AlbumNode>().Question.enabled);
 
-        second.GetComponent<Button>().onClick.Invoke();
+        Play.Do("click ButtonNode(Clone) 2");
         Assert.Equal("Photo1", Play.Get<Image>("BigImage").sprite.name);
         Assert.False(second.New.enabled);
         Assert.Contains(1, PlayerPrefsUtility.LoadList<int>("albumCheckNo"));

@@ -346,6 +346,7 @@ public class RuleTests
         string outside = Play.Do("open https://example.com/x");
         Assert.Contains("OpenURL: https://example.com/x", outside);
         Assert.Contains("UniWebView GoBack: https://redpt.jp/login_check.php", outside);
+        Assert.True(Play.Get<Button>("PortalMission").interactable);
         Assert.DoesNotContain("OpenURL", Play.Do("open https://www.amazon.com/ap/signin?x=1"));
         Assert.False(Play.Get<Button>("PortalHome").interactable);   // menus stay locked on the sign-in page
         Play.Do("open https://redpt.jp/index.php");
