@@ -119,6 +119,7 @@ public class DataMng : MonoBehaviour
                     Debug.Log("country_code: " + Area);
                 }
             }
+            request.Dispose();
         }
 
         // IPアドレス取得できなかった場合

@@ -49,7 +49,7 @@ public class RedPointSDK : MonoBehaviour
     public static Dictionary<string, int> ActionCount = new Dictionary<string, int>();
 
     /// <summary>
-    /// Time of the last GetData; postActionData compares its Day with today's to refresh mission
+    /// Time of the last GetData; postActionData compares its date with today's to refresh mission
     /// state once the calendar day changes.
     /// </summary>
     private DateTime nowTime;
@@ -335,7 +335,11 @@ public class RedPointSDK : MonoBehaviour
     private void HideComplete()
     {
         // showFlag is cleared only after the view is gone, so the next Show builds a new one; the
-        // game is then told through RPCloseComplete.
+        // game is then told through RPCloseComplete. A second Hide's tween finds the view gone.
+        if (this.webView == null)
+        {
+            return;
+        }
         Destroy(this.webView.gameObject);
         this.webView = null;
         showFlag = false;
@@ -347,7 +351,10 @@ public class RedPointSDK : MonoBehaviour
         this.WebviewContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, next);
         // Reassigning the reference rect makes the web view follow the moving panel on each
         // update.
-        this.webView.ReferenceRectTransform = this.WebviewObjRectTransform;
+        if (this.webView != null)
+        {
+            this.webView.ReferenceRectTransform = this.WebviewObjRectTransform;
+        }
 
     }
 
@@ -419,6 +426,7 @@ public class RedPointSDK : MonoBehaviour
                 Debug.Log(request.downloadHandler.text);
             }
         }
+        request.Dispose();
     }
 
     public void getYetPoint()
@@ -462,13 +470,14 @@ public class RedPointSDK : MonoBehaviour
                 Debug.Log(request.downloadHandler.text);
             }
         }
+        request.Dispose();
     }
 
     public void postActionData(string missionSecret, int count)
     {
         // A day change re-runs GetData, but its requests are still in flight, so the check below
         // uses the flag held before the refresh.
-        if (this.nowTime.Day != DateTime.Now.Day)
+        if (this.nowTime.Date != DateTime.Now.Date)
         {
             this.GetData();
         }
@@ -519,6 +528,7 @@ public class RedPointSDK : MonoBehaviour
                 Debug.Log(request.downloadHandler.text);
             }
         }
+        request.Dispose();
     }
 
     public void videoResult(bool success)

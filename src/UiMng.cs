@@ -36,7 +36,7 @@ public class UiMng : MonoBehaviour
 
         if(SystemInfo.deviceModel.Contains("iPad")) {
             targetWidth = 768;
-            iPadNo = int.Parse(SystemInfo.deviceModel.Substring(4, 1));
+            iPadNo = int.Parse(SystemInfo.deviceModel.Substring(4).Split(',')[0]);
         }
 
         // 縦固定
@@ -57,7 +57,7 @@ public class UiMng : MonoBehaviour
         // セーフエリア調整
         if(Application.platform == RuntimePlatform.IPhonePlayer) {
             if(SystemInfo.deviceModel.Contains("iPad")) {
-                iPadNo = int.Parse(SystemInfo.deviceModel.Substring(4, 1));
+                iPadNo = int.Parse(SystemInfo.deviceModel.Substring(4).Split(',')[0]);
             }
             if(iPadNo == 8) {
                 safeArea = true;

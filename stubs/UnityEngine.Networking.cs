@@ -24,7 +24,7 @@ namespace UnityEngine.Networking
     {
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly Dictionary<string, Func<string, Dictionary<string, string>, string>> services =
             new Dictionary<string, Func<string, Dictionary<string, string>, string>>();
@@ -58,6 +58,9 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest(uri, new Dictionary<string, string>(formData.fields)); }
 
         public void SetRequestHeader(string name, string value) { }
+
+        /// <summary>Releases the request; in-process, there are no native handles to free.</summary>
+        public void Dispose() { }
 
         /// <summary>Answered at once; the coroutine that yields it resumes on the next frame.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
