@@ -25,7 +25,7 @@ public class AlbumMng : MonoBehaviour
 
         if(nodes.Count == 0) {
             for(int i = 0; i < DataMng.mng.AlbumPhotos.Length; i++) {
-                RectTransform node = Instantiate(ButtonNode) as RectTransform;
+                RectTransform node = Instantiate(ButtonNode);
                 nodes.Add(node.gameObject);
                 node.transform.SetParent(ViewportContent.transform, false);
                 node.GetComponent<AlbumNode>().No = i;

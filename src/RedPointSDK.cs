@@ -322,7 +322,7 @@ public class RedPointSDK : MonoBehaviour
         iTween.ValueTo(this.WebviewContent, iTween.Hash(new object[]
         {
             "from", this.WebviewContent.GetComponent<RectTransform>().anchoredPosition.y,
-            "to", (int)0,
+            "to", 0,
             "time", 0.4,
             "onupdatetarget", base.gameObject,
             "onupdate", "ContentMove",

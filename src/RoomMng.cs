@@ -35,7 +35,7 @@ public class RoomMng : MonoBehaviour
             Window.sprite = WindowSprites[2];
         }
 
-        itemCnt = (int)DataMng.userData["RoomCnt"];
+        itemCnt = DataMng.userData["RoomCnt"];
         for (int i = 0; i < itemCnt; i++)
         {
             RoomItems[i].enabled = true;

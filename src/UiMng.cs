@@ -43,16 +43,16 @@ public class UiMng : MonoBehaviour
         int trueHeight = Mathf.RoundToInt(((float)targetWidth / Screen.width) * Screen.height);
         Camera.main.orthographicSize = (trueHeight / pixelsToUnits) / 2;
 
-        scrnRatio = (float)Screen.height / (float)Screen.width;
-        scrnMag = Mathf.Floor((float)(Screen.width / 320));
+        scrnRatio = (float)Screen.height / Screen.width;
+        scrnMag = Mathf.Floor(Screen.width / 320);
         DispS = Mathf.Min(Screen.width, Screen.height) / (targetWidth / 2f);
         dpiMag = Screen.dpi / 320f;
 
         // スクリーンサイズ計算
-        screenW = (float)(Screen.width/DispS)*2f;
-        screenH = (float)(Screen.height/DispS)*2f;
-        scrnWidth = (float)(Screen.width / DispS) / 100;
-        scrnHeight = (float)(Screen.height / DispS) / 100;
+        screenW = (Screen.width/DispS)*2f;
+        screenH = (Screen.height/DispS)*2f;
+        scrnWidth = (Screen.width / DispS) / 100;
+        scrnHeight = (Screen.height / DispS) / 100;
 
         // セーフエリア調整
         if(Application.platform == RuntimePlatform.IPhonePlayer) {
