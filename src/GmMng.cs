@@ -194,8 +194,7 @@ public class GmMng : MonoBehaviour
             drop.transform.position = dropPos;
             dropCnt++;
 
-            var waitTime = UnityEngine.Random.Range(min, max) / 10f;
-            yield return new WaitForSeconds(waitTime);
+            yield return new WaitForSeconds(UnityEngine.Random.Range(min, max) / 10f);
         }
     }
 
@@ -323,8 +322,7 @@ public class GmMng : MonoBehaviour
                 RedPointSDK.mng.postActionData(RedPointSDK.MissionSecret[2], 1);
             }
 
-            var today = DateTime.Today;
-            PlayerPrefs.SetString("recRewardPlayTime", today.ToString());
+            PlayerPrefs.SetString("recRewardPlayTime", DateTime.Today.ToString());
         }
     }
 

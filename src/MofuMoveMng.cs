@@ -31,7 +31,7 @@ public class MofuMoveMng : MonoBehaviour
         Vector3 camera_to_objWorldPoint = Camera.main.ScreenToWorldPoint(camera_to_objScreenPoint);
         Vector2 cursorWorldPos = new Vector2(camera_to_objWorldPoint.x, camera_to_objWorldPoint.y);
 
-        if(!!Physics2D.OverlapPoint(cursorWorldPos) && !!Physics2D.Raycast(cursorWorldPos, -Vector2.up)) {
+        if(Physics2D.OverlapPoint(cursorWorldPos) && Physics2D.Raycast(cursorWorldPos, -Vector2.up)) {
             currentPoint = new Vector2(cursorWorldPos.x, cursorWorldPos.y);
             isClicked = true;
         }
